@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Health : MonoBehaviour
+{
+    public int iDOne;
+    public int iDTwo;
+
+    public Slider healthbar;
+    public int OGhealth;
+    public int curHealth;
+
+    float newHealth;
+    bool lerpTime;
+    float poop;
+
+    public AudioSource celebrate;
+    public AudioSource cry;
+
+    void Start()
+    {
+        healthbar.value = 1f;
+        curHealth = OGhealth;
+        lerpTime = false;
+        celebrate = GetComponent<AudioSource>();
+        cry = GetComponent<AudioSource>();
+    }
+
+    void Update()
+    {
+        if (lerpTime == true)
+        {
+            // poop grows by deltaTime from 0, so the bar eases for about one second, then resets
+            // for the next hit.
+            healthbar.value = Mathf.Lerp(healthbar.value, newHealth, poop);
+            poop += Time.deltaTime;
+            if (poop >= 1)
+            {
+                lerpTime = false;
+                poop = 0;
+            }
+        }
+    }
+
+    public void TakeDamage(int damage)
+    {
+        // Only the number changes; the bar moves after CalculateDamage.
+        curHealth -= damage;
+    }
+
+    public void CalculateDamage()
+    {
+        // For example, 30 of 100 gives 0.3; an OGhealth of 0 would give an infinite or NaN
+        // fraction.
+        newHealth = (float)curHealth / (float)OGhealth;
+        Debug.LogError("health percentage: " + newHealth);
+        lerpTime = true;
+    }
+}
