@@ -152,11 +152,15 @@ public class CursorNavigation : MonoBehaviour
     IEnumerator Scroll(int dest)
     {
         // Moves only downward, one step every 0.5 s, so it ends only if index starts at or below
-        // dest; ResetSelect sets index to 0.
+        // dest; ResetSelect sets index to 0. InteractMenu comes twice, so another scroll may have
+        // moved the cursor during the wait.
         while (index != dest)
         {
             yield return new WaitForSeconds(.5f);
-            MoveDown();
+            if (index < dest)
+            {
+                MoveDown();
+            }
         }
 
         Select();
