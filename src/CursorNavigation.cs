@@ -134,6 +134,7 @@ public class CursorNavigation : MonoBehaviour
         }
 
         index = 0;
+        storedIndex = 0;
         currentText = navItems[0];
         currentText.fontStyle = FontStyle.Bold;
     }

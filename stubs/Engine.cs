@@ -178,7 +178,7 @@ namespace UnityEngine
                     copy.components.Add(clone);
                 }
             }
-            Show(copy, "spawned in " + parent.name);
+            Show(copy, "spawned in " + parent.gameObject.name);
             foreach (MonoBehaviour behaviour in copy.components.OfType<MonoBehaviour>().ToList())
             {
                 Call(behaviour, "Awake");
