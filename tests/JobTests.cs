@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -113,10 +115,10 @@ public class JobTests
     public void ComputerPressesItsButtonsOnlyOnItsTurnAndHitsMostArrows()
     {
         Play(40, "1 W");
-        List<float> presses = screen.ToString().Split('\n').Where(l => l.Contains("Button 3") && l.EndsWith("sprite pressed")).Select(l => float.Parse(l.Split(' ')[0])).ToList();
+        List<float> presses = screen.ToString().Split('\n').Where(l => l.Contains(" Button 3 ") && l.EndsWith("sprite pressed")).Select(l => float.Parse(l.Split(' ')[0], CultureInfo.InvariantCulture)).ToList();
         Assert.True(presses.Count >= 10);
         Assert.All(presses, t => Assert.InRange(t, 28f, 40f));
-        Assert.True(Times("Score: \"Score: 2000\"").Single().CompareTo("28") > 0);
+        Assert.InRange(float.Parse(Times("Score: \"Score: 2000\"").Single(), CultureInfo.InvariantCulture), 28f, 40f);
     }
 
     [Fact]
@@ -166,6 +168,7 @@ public class JobTests
         Assert.Equal(new[] { "11.00" }, Times("Score: \"Score: 100\""));
         Assert.Equal(4150, GameManager.instance.currentHotSeat.curHealth);
         Assert.Contains("11.00", Times("LEFT arrow(Clone): destroyed"));
+        Assert.Contains("12.43", Times("Console: note missed"));
         Assert.Equal(new[] { "15.43" }, Times("DOWN arrow(Clone): destroyed").Take(1));
 
         GameManager.instance.NormalHit();
@@ -181,7 +184,27 @@ public class JobTests
         Assert.Equal(new[] { "5.05" }, Times("Multiplier: \"Multiplier: 2\""));
         Assert.Equal(new[] { "5.10" }, Times("Multiplier: \"Multiplier: 3\""));
         Assert.Equal(new[] { "5.13" }, Times("Multiplier: \"Multiplier: 4\""));
+        Assert.Empty(Times("Multiplier: \"Multiplier: 5\""));
         Assert.Equal(new[] { "0.02", "6.23" }, Times("Multiplier: \"Multiplier: 1\""));
+    }
+
+    [Fact]
+    public void DancesComeInPairsFromAnEvenEntryRolledWhenTheBarCounterIsPastTheEnd()
+    {
+        DanceManager dances = GameManager.instance.spawnManager.DancesGameObject;
+        GameManager.instance.barCounter = 3;
+        Assert.Same(dances.easyDances[2], dances.GetRandom(Difficulty.easy));
+        Assert.Same(dances.easyDances[3], dances.GetRandom(Difficulty.easy));
+
+        GameManager.instance.barCounter = 9;
+        HashSet<int> rolled = new HashSet<int>();
+        for (int i = 0; i < 10; i++)
+        {
+            int first = Array.IndexOf(dances.mediumDances, dances.GetRandom(Difficulty.medium));
+            Assert.Same(dances.mediumDances[first + 1], dances.GetRandom(Difficulty.medium));
+            rolled.Add(first);
+        }
+        Assert.Equal(new[] { 0, 2 }, rolled.OrderBy(i => i));
     }
 
     [Fact]
@@ -234,9 +257,11 @@ public class JobTests
     [Fact]
     public void SkyboxMenuPicksTheMaterialWithItsRotationAtZero()
     {
-        Play(3, "1 rotate", "2 skybox 1");
-        Assert.Equal(new[] { "2.00" }, Times("RenderSettings: skybox Night skybox"));
-        Assert.Equal(new[] { "2.00" }, Times("Night skybox: _Rotation 0"));
+        Play(4, "1 rotate", "2 rotate", "3 skybox 1", "3.5 skybox 0");
+        Assert.Equal(new[] { "3.00" }, Times("RenderSettings: skybox Night skybox"));
+        Assert.Equal(new[] { "3.00" }, Times("Night skybox: _Rotation 0"));
+        Assert.Equal(new[] { "3.50" }, Times("RenderSettings: skybox Day skybox"));
+        Assert.Equal(new[] { "3.50" }, Times("Day skybox: _Rotation 0"));
     }
 
     [Fact]
