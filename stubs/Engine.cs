@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static TextWriter output = Console.Out;
+        static TextWriter output = Console.Out;
         internal static readonly CultureInfo numbers = CultureInfo.InvariantCulture;
         internal static List<GameObject> objects = new List<GameObject>();
         static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -133,6 +133,16 @@ namespace UnityEngine
         internal static void Show(GameObject gameObject, string what)
         {
             Print(gameObject.name, what);
+        }
+
+        // Sets what an object shows, and prints it when it changes.
+        internal static void Change<T>(ref T shown, T value, GameObject gameObject, string what)
+        {
+            if (!Equals(shown, value))
+            {
+                shown = value;
+                Show(gameObject, what);
+            }
         }
 
         internal static void Load(string name)

@@ -11,27 +11,13 @@ namespace UnityEngine.UI
         public string text
         {
             get { return shownText; }
-            set
-            {
-                if (shownText != value)
-                {
-                    shownText = value;
-                    Engine.Show(gameObject, "\"" + value + "\"");
-                }
-            }
+            set { Engine.Change(ref shownText, value, gameObject, "\"" + value + "\""); }
         }
 
         public FontStyle fontStyle
         {
             get { return shownStyle; }
-            set
-            {
-                if (shownStyle != value)
-                {
-                    shownStyle = value;
-                    Engine.Show(gameObject, value.ToString());
-                }
-            }
+            set { Engine.Change(ref shownStyle, value, gameObject, value.ToString()); }
         }
 
         public Transform rectTransform

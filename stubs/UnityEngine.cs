@@ -326,14 +326,7 @@ namespace UnityEngine
         public Sprite sprite
         {
             get { return shown; }
-            set
-            {
-                if (shown != value)
-                {
-                    shown = value;
-                    Engine.Show(gameObject, "sprite " + value?.name);
-                }
-            }
+            set { Engine.Change(ref shown, value, gameObject, "sprite " + value?.name); }
         }
     }
 
