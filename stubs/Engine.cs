@@ -83,7 +83,7 @@ namespace UnityEngine
             Catch(input);
             // A scene that a Start loads gets its Start in the same frame.
             List<MonoBehaviour> waiting;
-            while ((waiting = Live().Where(b => !b.started).ToList()).Count > 0)
+            while ((waiting = Live<MonoBehaviour>().Where(b => !b.started).ToList()).Count > 0)
             {
                 foreach (MonoBehaviour behaviour in waiting)
                 {
@@ -92,7 +92,7 @@ namespace UnityEngine
                 }
             }
             Triggers();
-            foreach (MonoBehaviour behaviour in Live())
+            foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
             {
                 if (behaviour.started && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
                 {
@@ -165,10 +165,7 @@ namespace UnityEngine
             Print(name, "scene loaded");
             foreach (GameObject gameObject in objects.GetRange(first, objects.Count - first))
             {
-                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
-                {
-                    Call(behaviour, "Awake");
-                }
+                Send(gameObject, "Awake");
             }
         }
 
@@ -189,10 +186,7 @@ namespace UnityEngine
                 }
             }
             Show(copy, "spawned in " + parent.gameObject.name);
-            foreach (MonoBehaviour behaviour in copy.components.OfType<MonoBehaviour>().ToList())
-            {
-                Call(behaviour, "Awake");
-            }
+            Send(copy, "Awake");
             return copy;
         }
 
@@ -242,8 +236,17 @@ namespace UnityEngine
             }
         }
 
+        // Calls the message on each script of the object.
+        internal static void Send(GameObject gameObject, string message, params object[] arguments)
+        {
+            foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
+            {
+                Call(behaviour, message, arguments);
+            }
+        }
+
         // The engine's messages are found by name, private or protected, on the most derived class.
-        internal static void Call(MonoBehaviour behaviour, string message, params object[] arguments)
+        static void Call(MonoBehaviour behaviour, string message, params object[] arguments)
         {
             Type type = behaviour.GetType();
             if (!messages.TryGetValue((type, message), out MethodInfo method))
@@ -274,14 +277,15 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Live()
+        // The components of this type on the active objects of the scenes.
+        static List<T> Live<T>()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
         static void Triggers()
         {
-            List<Collider2D> colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>()).ToList();
+            List<Collider2D> colliders = Live<Collider2D>();
             Vector3[] centres = colliders.Select(c => c.transform.position).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -311,14 +315,8 @@ namespace UnityEngine
 
         static void Contact(Collider2D a, Collider2D b, string message)
         {
-            foreach (MonoBehaviour behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                Call(behaviour, message, b);
-            }
-            foreach (MonoBehaviour behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                Call(behaviour, message, a);
-            }
+            Send(a.gameObject, message, b);
+            Send(b.gameObject, message, a);
         }
     }
 }

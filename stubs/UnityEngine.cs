@@ -108,13 +108,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            foreach (Component component in components.ToArray())
-            {
-                if (component is MonoBehaviour behaviour)
-                {
-                    Engine.Call(behaviour, methodName);
-                }
-            }
+            Engine.Send(this, methodName);
         }
     }
 
