@@ -109,6 +109,8 @@ public class GameManager : MonoBehaviour
                         startButtonPushed = false;
                         currentHotSeat.curHealth = currentHotSeat.OGhealth;
                         currentColdSeat.curHealth = currentColdSeat.OGhealth;
+                        currentHotSeat.healthbar.value = 1f;
+                        currentColdSeat.healthbar.value = 1f;
 
                         
                         // This restores a fixed seating, with the player whose iDOne is 1 on the
@@ -189,7 +191,7 @@ public class GameManager : MonoBehaviour
 
                         //jump to new state if health gets to zero or below for hot seat
 
-                        if (currentHotSeat.healthbar.value <= 0.0f)
+                        if (currentHotSeat.curHealth <= 0)
                         {
                             EventManager.instance.LostMatch(currentHotSeat);
                             instance.curState = GameState.GameOverPhase;

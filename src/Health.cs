@@ -22,8 +22,14 @@ public class Health : MonoBehaviour
         healthbar.value = 1f;
         curHealth = OGhealth;
         lerpTime = false;
-        celebrate = GetComponent<AudioSource>();
-        cry = GetComponent<AudioSource>();
+        if (celebrate == null)
+        {
+            celebrate = GetComponent<AudioSource>();
+        }
+        if (cry == null)
+        {
+            cry = GetComponent<AudioSource>();
+        }
     }
 
     void Update()

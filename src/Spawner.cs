@@ -41,13 +41,17 @@ public class Spawner : MonoBehaviour
         try
         {
             // Peek throws on an empty queue, and the catch below swallows that case. Only the
-            // front note is checked, one per frame.
+            // front note is checked, one per frame; a destroyed (hit) note is dropped too.
             if ((bool)currentNotes.Peek())
             {
                 if (currentNotes.Peek().missed)
                 {
                     currentNotes.Dequeue();
                 }
+            }
+            else
+            {
+                currentNotes.Dequeue();
             }
         }
         catch (InvalidOperationException) { };

@@ -55,6 +55,10 @@ public class JobTests
     [Fact]
     public void AMatchRunsThroughItsPhasesToTheGameOverAndBackToTheTitle()
     {
+        // Team 1 has its own celebrate and cry sounds, as set in the inspector.
+        Health team1 = GameManager.instance.currentColdSeat;
+        team1.celebrate = new GameObject("Team 1 celebrate").AddComponent<AudioSource>();
+        team1.cry = new GameObject("Team 1 cry").AddComponent<AudioSource>();
         Play(90, "1 W");
         Assert.Equal(new[] { "4.02", "24.02", "44.02", "64.02" }, Times("GameManager: state ChoosingPhase"));
         Assert.Equal(new[] { "8.02", "28.02", "48.02", "68.02" }, Times("GameManager: state AttackingPhase"));
@@ -66,6 +70,8 @@ public class JobTests
         Assert.Equal(new[] { "88.02" }, Times("Fight music: stops"));
         Assert.Equal(new[] { "20.02", "40.02", "60.02", "80.02" }, Times("Cheer: plays"));
         Assert.Equal(new[] { "24.02", "41.02", "42.02", "43.02", "44.02", "64.02", "81.02", "82.02", "83.02", "84.02" }, Times("Team 2: plays"));
+        Assert.Equal(new[] { "21.02", "22.02", "23.02", "24.02", "61.02", "62.02", "63.02", "64.02" }, Times("Team 1 celebrate: plays"));
+        Assert.Equal(new[] { "44.02", "84.02" }, Times("Team 1 cry: plays"));
         Assert.Equal(new[] { "0.50", "1.00", "1.50" }, Times("Fighter 1: trigger Pulse").Take(3));
 
         // Seats and healths are restored for the next match.
@@ -186,6 +192,10 @@ public class JobTests
         Assert.Equal(new[] { "5.13" }, Times("Multiplier: \"Multiplier: 4\""));
         Assert.Empty(Times("Multiplier: \"Multiplier: 5\""));
         Assert.Equal(new[] { "0.02", "6.23" }, Times("Multiplier: \"Multiplier: 1\""));
+
+        // After a hit, a lone press in the wrong direction still counts as a miss.
+        Play(17, "15 A", "16 W");
+        Assert.Contains("16.22", Times("Console: note missed"));
     }
 
     [Fact]
@@ -215,6 +225,14 @@ public class JobTests
         Assert.Equal(new[] { "41.02" }, Times("Console: error: health percentage: -2"));
         Assert.Equal(new[] { "41.13" }, Times("Team 1 health: 0.00"));
         Assert.Equal(new[] { "44.02" }, Times("GameManager: state GameOverPhase"));
+    }
+
+    [Fact]
+    public void HotSeatLosesWhenItsHealthIsExactlyZero()
+    {
+        GameManager.instance.currentHotSeat.OGhealth = 100;
+        Play(25, "1 W", "11 A");
+        Assert.Equal(new[] { "24.02" }, Times("GameManager: state GameOverPhase"));
     }
 
     [Fact]
