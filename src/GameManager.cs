@@ -172,8 +172,8 @@ public class GameManager : MonoBehaviour
 
                             currentScore = 0;
                             currentMultiplier = 1;
-                            scoreText.text = "Score: " + 0;
-                            multiplierText.text = "Multiplier: " + 1;
+                            scoreText.text = "Score: " + currentScore;
+                            multiplierText.text = "Multiplier: " + currentMultiplier;
                             cheer.Play();
                             instance.beatCounter = 0;
                         }
