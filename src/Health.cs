@@ -12,7 +12,7 @@ public class Health : MonoBehaviour
 
     float newHealth;
     bool lerpTime;
-    float poop;
+    float lerpProgress;
 
     public AudioSource celebrate;
     public AudioSource cry;
@@ -36,14 +36,14 @@ public class Health : MonoBehaviour
     {
         if (lerpTime == true)
         {
-            // poop grows by deltaTime from 0, so the bar eases for about one second, then resets
-            // for the next hit.
-            healthbar.value = Mathf.Lerp(healthbar.value, newHealth, poop);
-            poop += Time.deltaTime;
-            if (poop >= 1)
+            // lerpProgress grows by deltaTime from 0, so the bar eases for about one second, then
+            // resets for the next hit.
+            healthbar.value = Mathf.Lerp(healthbar.value, newHealth, lerpProgress);
+            lerpProgress += Time.deltaTime;
+            if (lerpProgress >= 1)
             {
                 lerpTime = false;
-                poop = 0;
+                lerpProgress = 0;
             }
         }
     }
@@ -58,7 +58,7 @@ public class Health : MonoBehaviour
     {
         // For example, 30 of 100 gives 0.3; an OGhealth of 0 would give an infinite or NaN
         // fraction.
-        newHealth = (float)curHealth / (float)OGhealth;
+        newHealth = (float)curHealth / OGhealth;
         Debug.LogError("health percentage: " + newHealth);
         lerpTime = true;
     }

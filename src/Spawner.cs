@@ -8,7 +8,7 @@ public class Spawner : MonoBehaviour
 
     float counter;
 	public bool activate;
-	int poo;
+	int arrowIndex;
 	public NoteSpawner[] spawners = new NoteSpawner[4];
 	public int spawnID;
     
@@ -19,19 +19,19 @@ public class Spawner : MonoBehaviour
     void Awake()
     {
         counter = 0;
-		poo = 0;
+		arrowIndex = 0;
         currentNotes = new Queue<NoteObject>();
     }
 
     // Start is called before the first frame update
     void Start()
     {
-		EventManager.instance.EndChoose += this.ResetPoo;
+		EventManager.instance.EndChoose += this.ResetArrowIndex;
     }
 	
-	private void ResetPoo()
+	private void ResetArrowIndex()
 	{
-		poo = 0;
+		arrowIndex = 0;
 	}
 
     // Update is called once per frame
@@ -42,7 +42,7 @@ public class Spawner : MonoBehaviour
         {
             // Peek throws on an empty queue, and the catch below swallows that case. Only the
             // front note is checked, one per frame; a destroyed (hit) note is dropped too.
-            if ((bool)currentNotes.Peek())
+            if (currentNotes.Peek())
             {
                 if (currentNotes.Peek().missed)
                 {
@@ -58,16 +58,16 @@ public class Spawner : MonoBehaviour
 
             if (DanceSequence)
 			{
-				// poo indexes the next arrow in the sequence. It goes back to 0 when choosing
+				// arrowIndex is the next arrow in the sequence. It goes back to 0 when choosing
 				// ends, so the sequence can replay.
-				if(poo < DanceSequence.playerArrows.Length)
+				if(arrowIndex < DanceSequence.playerArrows.Length)
 				{
 					// The spawn interval is the clock step times spawnRate. For example, a rate of
 					// 1.0 with spawnRate 0.5 spawns every 0.5 seconds.
 					if (counter >= (1f / GameManager.instance.beatTempo * DanceSequence.spawnRate))
 					{
-						currentNotes.Enqueue(DanceSequence.playerArrows[poo].GetComponent<NoteSpawner>().SpawnNote(spawnID));
-						poo++;
+						currentNotes.Enqueue(DanceSequence.playerArrows[arrowIndex].GetComponent<NoteSpawner>().SpawnNote(spawnID));
+						arrowIndex++;
 						counter -= (1f / GameManager.instance.beatTempo * DanceSequence.spawnRate);
 					}
 					counter += Time.deltaTime;
