@@ -15,7 +15,7 @@ public class CursorNavigation : MonoBehaviour
     Text currentText;
     int index;
 
-    Text fuckface;
+    Text cursor;
     Vector3 ogCursor;
 
     Text selectedText;
@@ -28,8 +28,8 @@ public class CursorNavigation : MonoBehaviour
 
         EventManager.instance.InteractMenu += AIScroll;
 
-        fuckface = GetComponent<Text>();
-        ogCursor = fuckface.rectTransform.localPosition;
+        cursor = GetComponent<Text>();
+        ogCursor = cursor.rectTransform.localPosition;
         currentText = navItems[index];
         currentText.fontStyle = FontStyle.Bold;
     }
@@ -40,7 +40,7 @@ public class CursorNavigation : MonoBehaviour
     /// </summary>
     void MoveUp()
     {
-        fuckface.rectTransform.localPosition = fuckface.rectTransform.localPosition - new Vector3(0, jumpDis, 0);
+        cursor.rectTransform.localPosition = cursor.rectTransform.localPosition - new Vector3(0, jumpDis, 0);
         currentText.fontStyle = FontStyle.Normal;
         index--;
         currentText = navItems[index];
@@ -48,7 +48,7 @@ public class CursorNavigation : MonoBehaviour
     }
     void MoveDown()
     {
-        fuckface.rectTransform.localPosition = fuckface.rectTransform.localPosition + new Vector3(0, jumpDis, 0);
+        cursor.rectTransform.localPosition = cursor.rectTransform.localPosition + new Vector3(0, jumpDis, 0);
         currentText.fontStyle = FontStyle.Normal;
         index++;
         currentText = navItems[index];
@@ -121,7 +121,7 @@ public class CursorNavigation : MonoBehaviour
     {
         // Restores the cursor's starting position and the mark-free, first-item-bold state before
         // the next chooser.
-        fuckface.rectTransform.localPosition = ogCursor;
+        cursor.rectTransform.localPosition = ogCursor;
         if (selectedText != null)
         {
             selectedText.text = selectedText.text.Remove(selectedText.text.Length - 2);
@@ -143,10 +143,10 @@ public class CursorNavigation : MonoBehaviour
     {
         if (!GameManager.instance.playersturn)
         {
-            int ufck = Random.Range(0, navItems.Length - 1);
-            ufck = navItems.Length - 1;
+            int destination = Random.Range(0, navItems.Length - 1);
+            destination = navItems.Length - 1;
             // The computer always scrolls to the last item.
-            StartCoroutine(Scroll(ufck));
+            StartCoroutine(Scroll(destination));
         }
     }
 

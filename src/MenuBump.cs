@@ -27,9 +27,9 @@ public class MenuBump : MonoBehaviour
         EventManager.instance.EndChoose += EndChoose;
 
         EventManager.instance.NewGame += StartChoose;
-        EventManager.instance.EndAttack += MakeTheKidVisible;
-        EventManager.instance.NextChoose += MakeTheKidInvisible;
-        EventManager.instance.EndMatch += MakeTheKidInvisible;
+        EventManager.instance.EndAttack += ShowHotSeatSlider;
+        EventManager.instance.NextChoose += HideHotSeatSlider;
+        EventManager.instance.EndMatch += HideHotSeatSlider;
 
         anim = GetComponent<Animator>();
     }
@@ -54,7 +54,7 @@ public class MenuBump : MonoBehaviour
         anim.SetTrigger("exit");
     }
 
-    public void MakeTheKidVisible()
+    public void ShowHotSeatSlider()
     {
         // iDOne of 1 selects the player-team slider; any other id selects the enemy team.
         if (GameManager.instance.currentHotSeat.iDOne == 1)
@@ -70,12 +70,12 @@ public class MenuBump : MonoBehaviour
     /// <summary>
     /// This overload matches EndMatch's Health argument, which it ignores.
     /// </summary>
-    public void MakeTheKidInvisible(Health h)
+    public void HideHotSeatSlider(Health h)
     {
-        MakeTheKidInvisible();
+        HideHotSeatSlider();
     }
 
-    public void MakeTheKidInvisible()
+    public void HideHotSeatSlider()
     {
         // This reads the hot seat at the moment the event fires, so handler order on NextChoose
         // decides which slider is hidden.

@@ -60,9 +60,9 @@ public class NoteObject : MonoBehaviour
         }
     }
 
-    private void OnTriggerEnter2D(Collider2D collison)
+    private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collison.tag == "Activator")
+        if (collision.tag == "Activator")
         {
             canBePressed = true;
         }

@@ -13,13 +13,13 @@ public class SpawnManager : MonoBehaviour
     public int syncID;
     float syncTimer;
     public float syncCutoff;
-    public bool fuckUp;
+    public bool pendingMiss;
 
     private void Awake()
     {
         syncTimer = 0;
         syncID = 0;
-        fuckUp = false;
+        pendingMiss = false;
     }
 
     private void Start()
@@ -44,9 +44,9 @@ public class SpawnManager : MonoBehaviour
     {
         syncTimer += Time.deltaTime;
         // An unmatched opening press counts as one missed note once its window closes.
-        if (syncTimer > syncCutoff && fuckUp)
+        if (syncTimer > syncCutoff && pendingMiss)
         {
-            fuckUp = false;
+            pendingMiss = false;
             GameManager.instance.NoteMissed();
         }
     }
@@ -59,7 +59,7 @@ public class SpawnManager : MonoBehaviour
             if (syncID != i && d.Equals(syncDirection))
             {
                 GameManager.instance.currentMultiplier += 1;
-                fuckUp = false;
+                pendingMiss = false;
                 if (GameManager.instance.currentMultiplier >= 4)
                 {
                     GameManager.instance.currentMultiplier = 4;
@@ -84,23 +84,23 @@ public class SpawnManager : MonoBehaviour
                     {
                         if (spawners[i - 1].currentNotes.Peek().pressed)
                         {
-                            fuckUp = false;
+                            pendingMiss = false;
                         }
                         else
                         {
-                            fuckUp = true;
+                            pendingMiss = true;
                         }
                     }
                     else
                     {
-                        fuckUp = true;
+                        pendingMiss = true;
                     }
                 }
             }
             catch
             {
                 // Any failure, such as an id with no spawner, counts as a pending miss.
-                fuckUp = true;
+                pendingMiss = true;
             }
         }
     }
